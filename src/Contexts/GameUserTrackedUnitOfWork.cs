@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
-using Sellerix.DAL.Repositories.Core.DbHelper;
 using Sellerix.DAL.TrackedUnitOfWork.Core;
 using Sellerix.DAL.IRepositories.Core;
 using Sellerix.Storage.GameUser.DAL.Repository.Base;

@@ -13,7 +13,7 @@ public class TrackedUnitOfWork : BaseTrackedUnitOfWork, ITrackedUnitOfWork<Stora
     /// </summary>
     public StorageChangePropertiesDTO ChangeProperties => _changeProperties ?? (_changeProperties = new());
 
-    public TrackedUnitOfWork(NpgsqlEFContext context) : base(context)
+    public TrackedUnitOfWork(GameUserNpgsqlEFContext context) : base(context)
     {
     }
 
