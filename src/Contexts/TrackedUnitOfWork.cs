@@ -22,11 +22,9 @@ public class TrackedUnitOfWork : BaseTrackedUnitOfWork, ITrackedUnitOfWork<Stora
     /// </summary>
     protected override void StoreBeforeSave()
     {
-        return;
     }
     protected override void StoreAfterSave()
     {
-        return;
     }
 
     /// <summary>
@@ -35,13 +33,13 @@ public class TrackedUnitOfWork : BaseTrackedUnitOfWork, ITrackedUnitOfWork<Stora
     /// </summary>
     public async Task<StorageChangePropertiesDTO> SaveAsync(CancellationToken cancellationToken)
     {
-        var result = await base.SaveChangesAsync(cancellationToken);
+        await base.SaveChangesAsync(cancellationToken);
 
         return ChangeProperties;
     }
     public StorageChangePropertiesDTO Save()
     {
-        var result = base.SaveChanges();
+        base.SaveChanges();
 
         return ChangeProperties;
     }
