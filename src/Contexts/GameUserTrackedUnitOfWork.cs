@@ -51,7 +51,7 @@ namespace Sellerix.Storage.GameUser.DAL.Repository.NpgsqlEF.Tracked.Contexts
         protected override void TrackChangedUsers()
         {
         }
-        #region ITackedUnitOfWork implementation
+        #region ITrackedUnitOfWork implementation
 
         /// <summary>
         /// The explicit interface member returns the affected-row count from the base save. Save
